@@ -132,8 +132,8 @@ public static class Scenes
         panel.SetActive(false);
         Wire(fuelBar, ("valueText", Txt("FuelValue", fuel)), ("goToMenuPanel", panel));
 
-        Wire(Make("GameController").AddComponent<GameController>(), ("trans", robot.transform), ("zombiePrefs", zombies),
-            ("killedText", Txt("Killed", canvas)));
+        Wire(Make("GameController").AddComponent<GameController>(), ("trans", robot.transform), ("car", car.transform),
+            ("zombiePrefs", zombies), ("killedText", Txt("Killed", canvas)));
         var petrol = Make("PetrolController").AddComponent<PetrolController>();
         Wire(petrol, ("fuelBar", fuelBar), ("transformer", transformer), ("carUserControl", carControl));
         var station = Make("FillingStation", null, new(-40, 0, 0), "FillingStation");
