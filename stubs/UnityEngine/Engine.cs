@@ -13,8 +13,8 @@ public static class Engine
     internal static readonly List<GameObject> roots = new();
     internal static readonly List<Routine> routines = new();
     static readonly List<(Action act, float at)> later = new();
-    public static int frameCount { get; private set; }
-    public static float time => frameCount * Time.deltaTime;
+    static int frameCount;
+    internal static float time => frameCount * Time.deltaTime;
 
     // A prefab: an object outside the scene, not found or updated until Instantiate copies it in.
     public static GameObject Prefab(string name)
