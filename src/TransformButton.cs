@@ -30,8 +30,9 @@ public class TransformButton : MonoBehaviour {
 	public void TransformPlayer()
     {
 
-        // isCar flips at once, but the robot-to-car swap happens 1.15 s later; car-to-robot is
-        // immediate.
+        // isCar flips at once, but the robot-to-car swap happens 1.15 s later and a tap before then
+        // is ignored; car-to-robot is immediate.
+        if (isCar && !car.activeInHierarchy) return;
         isCar = !isCar;
         if (isCar)
         {

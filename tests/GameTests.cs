@@ -225,6 +225,7 @@ public class GameTests
         Tap("Transform");
         Run(1.1f);
         Assert.NotNull(Obj("Jump"));
+        Tap("Transform");
         Run(0.1f);
         Transform car = Find<CarController>().transform;
         Assert.Equal("(5.00, 0.80, 5.00)", car.position.ToString());
