@@ -37,7 +37,7 @@ namespace Car
 
         public void OpenCloseWings()
         {
-            StopCoroutine("SlideWings");
+            StopAllCoroutines();
             if (!open)
             {
                 StartCoroutine(SlideWings(26.5f, 0.5f));

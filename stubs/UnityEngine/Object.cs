@@ -124,9 +124,6 @@ public class MonoBehaviour : Behaviour
         r.Step();
     }
 
-    // Stops only coroutines started by that name, as in the engine; nothing here starts one by name.
-    public void StopCoroutine(string methodName) { }
-
     public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
 }
 
