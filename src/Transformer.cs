@@ -86,6 +86,7 @@ public class Transformer : MonoBehaviour
         {
             anim.SetTrigger("Jump");
             StartCoroutine(JumpPause());
+            buttonDown = false;
         }
         // The spinner is only visible in idle and brosok.
         if (nowPlay.IsName("idle") || nowPlay.IsName("brosok"))
@@ -137,6 +138,5 @@ public class Transformer : MonoBehaviour
         // Take-off height, used by the jump speed scaling.
         yPos = transform.position.y;
         m_Rigidbody.velocity = new Vector3(m_Rigidbody.velocity.x, m_JumpPower, m_Rigidbody.velocity.z);
-        buttonDown = false;
     }
 }
