@@ -195,7 +195,7 @@ public class Zombie : MonoBehaviour
         {
             transform.GetChild(3).gameObject.SetActive(true);
             Destroy(gameObject.GetComponent<BoxCollider>());
-            Destroy(gameObject.GetComponent<BoxCollider>());
+            Destroy(gameObject.GetComponents<BoxCollider>()[1]);
             gameObject.tag = "Untagged";
             V = 0;
             anim.Play("Dead_2_Falling_Back");
