@@ -40,6 +40,7 @@ public class Reklama : MonoBehaviour
                 }
             LoadBanner();
         }
+        else if (load) FindObjectOfType<menu.Menu>().AdLoaded();
             
     }
     private void LoadBanner()
@@ -85,6 +86,7 @@ public class Reklama : MonoBehaviour
            
             if (bannerV != null)
             {
+                bannerV.Destroy();
                 bannerV = null;
             }
             if (ad != null)

@@ -112,10 +112,12 @@ public class GameTests
     {
         StartGame();
         Assert.Null(Obj("Menu"));
+        Run(1);
         Press("FuelBar");
         Tap("Menu");
         Step();
         Assert.Equal(0, Scene);
+        Assert.True(Obj("Play").GetComponent<Button>().interactable);
     }
 
     [Fact]

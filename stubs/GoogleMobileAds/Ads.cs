@@ -27,6 +27,8 @@ public class BannerView
         Console.WriteLine($"[ads] banner {adUnitId} at {position}");
 
     public void LoadAd(AdRequest request) => Console.WriteLine("[ads] banner load");
+
+    public void Destroy() => Console.WriteLine("[ads] banner destroyed");
 }
 
 public class InterstitialAd
