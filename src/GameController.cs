@@ -56,8 +56,7 @@ public class GameController : MonoBehaviour {
     IEnumerator GamePause()
     {
         // The integer overload gives whole seconds from 15 to 29.
-        float pause = Random.Range(15,30);
-        yield return new WaitForSeconds(pause);
+        yield return new WaitForSeconds(Random.Range(15,30));
         CreateZombieOnPos();
     }
     public void CreateZombieOnPos()
@@ -65,8 +64,7 @@ public class GameController : MonoBehaviour {
         // Dead zombies are untagged, so only live ones count toward the cap of 10.
         if(CheckCountOfZombie() < 10)
         {
-            // 0..19 matches the 20 entries of zombiePos and must change with it.
-            int zombiePosInt = Random.Range(0,20);
+            int zombiePosInt = Random.Range(0,zombiePos.Length);
             // zombiePrefs needs at least 5 prefabs.
             GameObject zombie = Instantiate(zombiePrefs[Random.Range(0, 5)], zombiePos[zombiePosInt], Quaternion.identity);
             zombie.GetComponent<Zombie>().SetOpponent(opponent);
@@ -84,16 +82,13 @@ public class GameController : MonoBehaviour {
     }
     private int CheckCountOfZombie()
     {
-        GameObject[] zombies = GameObject.FindGameObjectsWithTag("Zombie");
-
-        return zombies.Length;
+        return GameObject.FindGameObjectsWithTag("Zombie").Length;
     }
     public void ChangeOpponent(Transform opp)
     {
         // Stored so that zombies spawned later chase the current body too.
         opponent = opp;
-        Zombie[] zombies = FindObjectsOfType<Zombie>();
-        foreach(var item in zombies)
+        foreach(var item in FindObjectsOfType<Zombie>())
         {
             item.SetOpponent(opponent);
         }
