@@ -35,11 +35,11 @@ public class Transformer : MonoBehaviour
         {
             anim.SetFloat("Fuel", 0);
             anim.SetFloat("Forward", 0);
-            move = 0 * Vector3.right;
+            move = Vector3.zero;
         }
         else
         {
-            move = 0 * Vector3.right;
+            move = Vector3.zero;
             if (anim.GetFloat("Fuel") < 0.5f)
             {
                 anim.SetFloat("Fuel", 1);
