@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class HumanController : MonoBehaviour
 {
-    float pos, forv;
     Vector3 goToPos;
 
     void Start()
