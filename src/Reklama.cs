@@ -7,8 +7,8 @@ using GoogleMobileAds.Api;
 /// </summary>
 public class Reklama : MonoBehaviour
 {
-    private const string banner = "YOUR_INTERSTITIAL_AD_UNIT_ID";
-    private const string smallBanner = "YOUR_BANNER_AD_UNIT_ID";
+    private const string interstitialId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+    private const string bannerId = "YOUR_BANNER_AD_UNIT_ID";
 
     private InterstitialAd ad;
     private BannerView bannerV;
@@ -32,20 +32,20 @@ public class Reklama : MonoBehaviour
                 {
                     try
                     {
-                        bannerV = new BannerView(smallBanner, AdSize.Banner, AdPosition.TopRight);
+                        bannerV = new BannerView(bannerId, AdSize.Banner, AdPosition.TopRight);
                         AdRequest request = new AdRequest.Builder().AddTestDevice("SIMULATOR").AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
                         bannerV.LoadAd(request);
                     }
                     catch { }
                 }
-            LoadBanner();
+            LoadInterstitial();
         }
         else if (load) FindObjectOfType<menu.Menu>().AdLoaded();
             
     }
-    private void LoadBanner()
+    private void LoadInterstitial()
     {
-        ad = new InterstitialAd(banner);
+        ad = new InterstitialAd(interstitialId);
         AdRequest request = new AdRequest.Builder().AddTestDevice("SIMULATOR").AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
         ad.LoadAd(request);
         ad.OnAdLoaded += OnAdLoaded;
@@ -103,7 +103,7 @@ public class Reklama : MonoBehaviour
             {
                 ad.Destroy();
             }
-            LoadBanner();
+            LoadInterstitial();
         }
     }
 
